@@ -145,7 +145,10 @@ namespace C1.Win.C1FlexGrid
 					CurrentCell = null;
 					return;
 				}
-				int col = CurrentCell == null ? Columns.GetFirstColumn(DataGridViewElementStates.Visible).Index : CurrentCell.ColumnIndex;
+				int col = CurrentCellAddress.X;
+				for (int i = 0; col < 0; i++)
+					if (Columns[i].Visible)
+						col = i;
 				CurrentCell = base[col, value - Rows.Fixed];
 			}
 		}

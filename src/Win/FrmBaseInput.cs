@@ -114,12 +114,10 @@ namespace ZENLEREX.Win.Frm
 		{
 			Rectangle bounds = e.MarginBounds;
 			float lineHeight = Font.GetHeight(e.Graphics) * 1.5f;
-			StringFormat center = new StringFormat();
-			center.Alignment = StringAlignment.Center;
 			using (Font titleFont = new Font(Font.FontFamily, 16, FontStyle.Bold))
-				e.Graphics.DrawString(((PrintDocument)sender).DocumentName, titleFont, Brushes.Black, new RectangleF(bounds.Left, bounds.Top, bounds.Width, lineHeight * 2), center);
+				e.Graphics.DrawString(((PrintDocument)sender).DocumentName, titleFont, Brushes.Black, bounds.Left, bounds.Top);
 			float y = bounds.Top + lineHeight * 2;
-			PrintGridLine(e.Graphics, 0, bounds.Left, y, lineHeight);
+			PrintGridLine(e.Graphics, 0, bounds.Left, y);
 			for (y += lineHeight; _PrintRow < _GridInput.Rows.Count; _PrintRow++)
 			{
 				if (!_GridInput.IsDataRow(_PrintRow))
@@ -129,7 +127,7 @@ namespace ZENLEREX.Win.Frm
 					e.HasMorePages = true;
 					return;
 				}
-				PrintGridLine(e.Graphics, _PrintRow, bounds.Left, y, lineHeight);
+				PrintGridLine(e.Graphics, _PrintRow, bounds.Left, y);
 				y += lineHeight;
 			}
 		}
@@ -137,14 +135,14 @@ namespace ZENLEREX.Win.Frm
 		/// <summary>
 		///	描述: 打印网格一行的可见列, 固定行为列标题
 		/// </summary>
-		private void PrintGridLine(Graphics graphics, int row, float x, float y, float lineHeight)
+		private void PrintGridLine(Graphics graphics, int row, float x, float y)
 		{
 			foreach (DataGridViewColumn column in _GridInput.Columns)
 			{
 				if (!column.Visible)
 					continue;
 				string text = row < _GridInput.Rows.Fixed ? column.HeaderText : Convert.ToString(_GridInput[row, column.Name]);
-				graphics.DrawString(text, Font, Brushes.Black, new RectangleF(x, y, column.Width, lineHeight));
+				graphics.DrawString(text, Font, Brushes.Black, x, y);
 				x += column.Width;
 			}
 		}

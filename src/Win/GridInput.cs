@@ -157,7 +157,7 @@ namespace ZENLEREX.Win.UserControl
 		}
 
 		/// <summary>
-		///	描述: 在 row 处插入空行, BeforeInsertRow 可以取消
+		///	描述: 在 row 处插入空行, 当前行号不变; BeforeInsertRow 可以取消
 		/// </summary>
 		public void InsertRow(int row)
 		{
@@ -166,10 +166,10 @@ namespace ZENLEREX.Win.UserControl
 				BeforeInsertRow(this, e);
 			if (e.Cancel)
 				return;
-			if (row - Rows.Fixed == GridRows.Count)
-				GridRows.Add();
-			else
-				GridRows.Insert(row - Rows.Fixed, 1);
+			bool current = Row == row;
+			GridRows.Insert(row - Rows.Fixed, 1);
+			if (current)
+				Row = row;
 		}
 
 		/// <summary>
