@@ -646,7 +646,7 @@ namespace ZENLEREX.Client.Cwzz
 		/// <returns>返回保存结果</returns>
 		private bool SaveRow(int CurrentRow)
 		{
-			string sBillDate = gridInputAddRow[CurrentRow,"BillDate"].ToString();
+			string sBillDate = Convert.ToString(gridInputAddRow[CurrentRow,"BillDate"]);
 
 			if (ValiDate(iKjYear,iPeriod,sBillDate,sAccCode) == false )
 				return false;

@@ -92,8 +92,10 @@ public class BankBillListEditTests
 			driver.Type(4, "FMoneyCR", "1");
 			driver.Type(4, "BillDate", "2026-04-01");
 			driver.Grid.Row = 5;
+			driver.Type(4, "BillDate", "");
+			driver.Grid.Row = 5;
 			Assert.Null(driver.Grid[4, "BankBillID"]);
-			Assert.Equal(new string[] {"第(4)行借贷方不能同时没有数据！", "日期(2026-04-01)不在2026年3期内！"}, driver.Messages.ToArray());
+			Assert.Equal(new string[] {"第(4)行借贷方不能同时没有数据！", "日期(2026-04-01)不在2026年3期内！", "日期()不在2026年3期内！"}, driver.Messages.ToArray());
 		}
 	}
 

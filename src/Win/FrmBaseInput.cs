@@ -67,7 +67,7 @@ namespace ZENLEREX.Win.Frm
 			PageSetupDialog dialog = new PageSetupDialog();
 			dialog.Document = CreatePrintDocument(stylesCode, null);
 			if (dialog.ShowDialog() == DialogResult.OK)
-				_PageSettings[stylesCode] = dialog.Document.DefaultPageSettings;
+				_PageSettings[stylesCode] = dialog.PageSettings;
 		}
 
 		/// <summary>
