@@ -5,7 +5,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using ZENLEREX.Win.Frm;
-using ZENLEREX.Win.UserControl;
 using ZENLEREX.Win.Common;
 
 #endregion
@@ -97,10 +96,7 @@ namespace ZENLEREX.Client.Cwzz
 			// On cancel the existing path is left unchanged.
 			if(myDlg.ShowDialog() != DialogResult.OK)
 				return;
-			// The cast assumes a MyInputText named "ImportSource" exists on this form; if the
-			// lookup returns null, the next line throws.
-			MyInputText input = (MyInputText)CommonFunction.FindControl(this,"ImportSource");
-			input.Text   = myDlg.FileName;
+			CommonFunction.FindControl(this,"ImportSource").Text = myDlg.FileName;
 		}
 	}
 }
