@@ -682,9 +682,8 @@ namespace ZENLEREX.Client.Cwzz
 				
 			if (gridInputAddRow[CurrentRow,OperationColumnID]== null)
 			{
-				DataSet RefreshData = new DataSet();
 				ZENLEREX.Win.Common.AccessDataSet objAccessDataSet = new ZENLEREX.Win.Common.AccessDataSet();
-				RefreshData = objAccessDataSet.CreatInDataSet(ServerInsertOperationObjectCode);
+				DataSet RefreshData = objAccessDataSet.CreatInDataSet(ServerInsertOperationObjectCode);
 				RefreshData.Tables.Add(gridInputAddRow.GetGridRowData(CurrentRow));
 				DataSet OutDataSet = new DataSet();
 				if (StaticVariable.sZENLEREXWebService.Execute(RefreshData,ref OutDataSet))
@@ -700,9 +699,8 @@ namespace ZENLEREX.Client.Cwzz
 			}
 			else
 			{
-				DataSet RefreshData = new DataSet();
 				ZENLEREX.Win.Common.AccessDataSet objAccessDataSet = new ZENLEREX.Win.Common.AccessDataSet();
-				RefreshData = objAccessDataSet.CreatInDataSet(ServerUpdateOperationObjectCode);
+				DataSet RefreshData = objAccessDataSet.CreatInDataSet(ServerUpdateOperationObjectCode);
 				RefreshData.Tables.Add(gridInputAddRow.GetGridRowData(CurrentRow));
 				DataSet OutDataSet = new DataSet();
 				if (StaticVariable.sZENLEREXWebService.Execute(RefreshData,ref OutDataSet))
