@@ -461,11 +461,9 @@ namespace ZENLEREX.Client.Cwzz
 
 		private void toolBarBase_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
 		{
-			string Tag;
 			if (e.Button.Tag == null)
 				return;
-			Tag = e.Button.Tag.ToString();
-			switch (Tag)
+			switch (e.Button.Tag.ToString())
 			{
 				case "PrintSetButton" :
 					this.PrintSetButtonOperation();
@@ -612,18 +610,14 @@ namespace ZENLEREX.Client.Cwzz
 		/// </summary>
 		private void PrintViewButtonOperation()
 		{
-			Control cObjectNameControl;
-			cObjectNameControl = CommonFunction.FindControl(this,"网格名称");
-			base.PrintViewOperation(InputControlsStylesCode,cObjectNameControl);
+			base.PrintViewOperation(InputControlsStylesCode,CommonFunction.FindControl(this,"网格名称"));
 		}
 		/// <summary>
 		/// 打印操作
 		/// </summary>
 		private void PrintButtonOperation()
 		{
-			Control cObjectNameControl;
-			cObjectNameControl = CommonFunction.FindControl(this,"网格名称");
-			base.PrintOperation(InputControlsStylesCode,cObjectNameControl);
+			base.PrintOperation(InputControlsStylesCode,CommonFunction.FindControl(this,"网格名称"));
 		}
 
 		/// <summary>
