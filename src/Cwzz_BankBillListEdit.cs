@@ -577,7 +577,7 @@ namespace ZENLEREX.Client.Cwzz
 				}
 				catch (Exception ex)
 				{
-					MessageWindow.Show(ex.Message.ToString().Trim(),StaticVariable.MessageBoxTitle,MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageWindow.Show(ex.Message.Trim(),StaticVariable.MessageBoxTitle,MessageBoxButtons.OK, MessageBoxIcon.Error);
 					return;
 				}
 			}
